@@ -1,0 +1,5 @@
+public enum CamState {
+	BASE,
+	CREDITS,
+	HIGHSCORE
+}

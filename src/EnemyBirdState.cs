@@ -1,0 +1,6 @@
+public enum EnemyBirdState {
+	IDLE,
+	AGGRO,
+	FOLLOW,
+	CHARGE
+}

@@ -1,0 +1,6 @@
+public enum EnemyState {
+	IDLE,
+	MOVE,
+	FOLLOW,
+	AGGRO
+}
