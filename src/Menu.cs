@@ -341,7 +341,7 @@ public class Menu : MonoBehaviour
         }
         else
         {
-           result = (Total % 60).ToString("00.00");
+           result = Total.ToString("00.00");
         }
 
         return result;
