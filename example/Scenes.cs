@@ -121,8 +121,8 @@ public static class Scenes
 
         for (int i = 1; i <= goodies; i++)
         {
-            GameObject holder = Make("Goodie" + i + "Holder", i == 1 ? 10 : -10, 3, 10);
-            Make("Goodie" + i, i == 1 ? 10 : -10, 3, 10, holder.transform, "Collectable").AddComponent<Collectable>().RotSpeed = 2;
+            GameObject holder = Make("Goodie" + i + "Holder", i == 1 ? 10 : -10, 3, 30 - i * 10);
+            Make("Goodie" + i, i == 1 ? 10 : -10, 3, 30 - i * 10, holder.transform, "Collectable").AddComponent<Collectable>().RotSpeed = 2;
         }
         if (goodies == 2)
         {
