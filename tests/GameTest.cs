@@ -20,7 +20,11 @@ public abstract class GameTest
     readonly StringWriter output = new StringWriter();
     Host host;
 
-    protected GameTest() => Environment.CurrentDirectory = Directory.CreateTempSubdirectory().FullName;
+    protected GameTest()
+    {
+        Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bird-game-tests")).FullName;
+        File.Delete("Users.dat");
+    }
 
     /// <summary>Runs the commands, starting the program where none runs; what it printed since the last call.</summary>
     protected string Play(params string[] commands)
