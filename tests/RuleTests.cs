@@ -179,10 +179,15 @@ public class RuleTests : GameTest
     {
         Play(ToLevel1.Concat(WinLevel).Append("return").ToArray());
         Play("- 105", "touch WiningArea");
+        Manager manager = Script<Manager>("Manager");
 
         Assert.Contains("YOU NEED TO COLLECT ALL GOODIES, STAND STILL AND UPRIGHT.", Play("lie GoalPillar", "- 2"));
         Assert.Matches("YOU NEED TO COLLECT ALL GOODIES. \\| [0-9.]+ \\| 0/1\n$", Play("stand GoalPillar", "- 105"));
-        Assert.False(Script<Manager>("Manager").Won);
+        Assert.False(manager.Won);
+        Assert.Matches("YOU NEED TO STAND STILL AND UPRIGHT. \\| [0-9.]+ \\| 1/1\n$", Play("touch Goodie1", "lie GoalPillar", "- 105"));
+        Assert.False(manager.Won);
+        Play("off", "- 1");
+        Assert.False(manager.IsInWinningArea);
     }
 
     // Sound machines
