@@ -23,6 +23,17 @@ public class Host
     public Host()
     {
         Scenes.Register();
+        for (int i = 0; i < Engine.Scenes.Count; i++)
+        {
+            int index = i;
+            Action build = Engine.Scenes[i];
+            Engine.Scenes[i] = () =>
+            {
+                ShowScreen();
+                Console.WriteLine("scene " + index);
+                build();
+            };
+        }
         Engine.Start(0);
     }
 
@@ -83,10 +94,16 @@ public class Host
     void Step()
     {
         Engine.Step();
+        ShowScreen();
+        if (Engine.Quitting) Console.WriteLine("quit");
+    }
+
+    /// <summary>Prints the texts that the GUI drew in the last step where they differ from the step before.</summary>
+    void ShowScreen()
+    {
         string drawn = string.Join(" | ", Engine.Drawn.Where(t => t != "").Distinct());
         if (drawn != screen) Console.WriteLine(("screen: " + drawn).TrimEnd());
         screen = drawn;
-        if (Engine.Quitting) Console.WriteLine("quit");
     }
 
     static GameObject Find(string name)

@@ -17,20 +17,14 @@ public static class Scenes
     public static void Register()
     {
         Engine.Scenes.Clear();
-        Add(0, Menu);
+        Engine.Scenes.Add(Menu);
         for (int level = 1; level <= 3; level++)
         {
             int goodies = level - 1;
-            Add(level, () => Level(goodies));
+            Engine.Scenes.Add(() => Level(goodies));
         }
-        Add(4, Last);
+        Engine.Scenes.Add(Last);
     }
-
-    static void Add(int index, System.Action build) => Engine.Scenes.Add(() =>
-    {
-        System.Console.WriteLine("scene " + index);
-        build();
-    });
 
     static GameObject Make(string name, float x, float y, float z, Transform parent = null, string tag = "Untagged")
     {

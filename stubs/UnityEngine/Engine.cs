@@ -37,6 +37,7 @@ namespace UnityEngine
             objects.Clear();
             destroying.Clear();
             Keys.Clear();
+            Drawn.Clear();
             Typed = "";
             Quitting = false;
             time = 0;
