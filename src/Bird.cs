@@ -143,14 +143,12 @@ public class Bird : MonoBehaviour {
 			
 			charSoundMachine.Happening = true;
 			
-			if (wing.name == "LeftWing" && actWingPos <= targetWingPos
-			|| wing.name == "LeftWing" && actWingPos >= startWingPos
-			|| wing.name == "RightWing" && actWingPos >= targetWingPos
-			|| wing.name == "RightWing" && actWingPos <= startWingPos){
+			actWingPos += flapSpeed * direction;
+			if (actWingPos <= targetWingPos || actWingPos >= startWingPos){
 				direction *= -1;
 			}
 		
-			wing.transform.Rotate (new Vector3(0,0,actWingPos + flapSpeed * direction));
+			wing.transform.Rotate (new Vector3(0,0,flapSpeed * direction));
 		} else {
 			
 			charSoundMachine.Happening = false;

@@ -149,7 +149,7 @@ public class EnemyBird : MonoBehaviour {
 				followCounter = 0;
 				aggroCounter = 0;
 			
-				if (moveCounter > MoveBoundary){
+				if (moveCounter > MoveBoundary && !goHome){
 					LerpSpeed = MoveSpeed;
 					movement = new Vector3(transform.position.x + Random.Range(-3f, 3f), transform.position.y + Random.Range(-3f, 3f), transform.position.z + Random.Range(-3f, 3f));
 					moveCounter = Random.Range (0, 80);
@@ -235,14 +235,12 @@ public class EnemyBird : MonoBehaviour {
 		}
 			
 		
-		if (wing.name == "LeftWing" && actWingPos <= targetWingPos
-		|| wing.name == "LeftWing" && actWingPos >= startWingPos
-		|| wing.name == "RightWing" && actWingPos >= targetWingPos
-		|| wing.name == "RightWing" && actWingPos <= startWingPos){
+		actWingPos += flapSpeed * direction;
+		if (actWingPos <= targetWingPos || actWingPos >= startWingPos){
 			direction *= -1;
 		}
 	
-		wing.transform.Rotate (new Vector3(0,0,actWingPos + flapSpeed * direction));
+		wing.transform.Rotate (new Vector3(0,0,flapSpeed * direction));
 	
 	}
 	

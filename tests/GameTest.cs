@@ -44,6 +44,23 @@ public abstract class GameTest
     /// <summary>The next Play starts the program anew.</summary>
     protected void Restart() => host = null;
 
+    /// <summary>Steps the game, the keys held, and gives the wing's widest turn from where it was, in degrees.</summary>
+    protected static double WidestTurn(Transform wing, int steps, params KeyCode[] keys)
+    {
+        Quaternion from = wing.localRotation;
+        double widest = 0;
+        Engine.Keys.UnionWith(keys);
+        for (int i = 0; i < steps; i++)
+        {
+            Engine.Step();
+            Quaternion to = wing.localRotation;
+            double dot = Math.Abs(from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w);
+            widest = Math.Max(widest, 2 * Math.Acos(Math.Min(dot, 1)) * 180 / Math.PI);
+        }
+        Engine.Keys.Clear();
+        return widest;
+    }
+
     protected static T Script<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
     protected static Transform Bird => GameObject.Find("Bird").transform;
 }

@@ -63,6 +63,7 @@ public class JobTests : GameTest
         Assert.Contains("sound: CharSoundMachine plays char1", printed);
         Assert.True(Bird.position.y > 1.5f);
         Assert.NotEqual(Quaternion.identity.eulerAngles, Bird.FindChild("LeftWing").localRotation.eulerAngles);
+        Assert.InRange(WidestTurn(Bird.FindChild("LeftWing"), 100, KeyCode.Space), 60, 90);
     }
 
     [Fact]
@@ -108,6 +109,7 @@ public class JobTests : GameTest
         Play(ToLevel3);
         EnemyBird enemyBird = Script<EnemyBird>("EnemyBird");
         Assert.Equal(EnemyBirdState.IDLE, enemyBird.ActEnemyState);
+        Assert.InRange(WidestTurn(enemyBird.transform.FindChild("RightWing"), 100), 60, 90);
 
         Bird.position = enemyBird.transform.position - new Vector3(0, 15, 0);
 
