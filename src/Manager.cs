@@ -503,8 +503,8 @@ public class Manager : MonoBehaviour
                 ActGUISkin.GetStyle("Counter").fontSize = counterFontSize;
                 ActGUISkin.GetStyle("ErrorBack").fontSize = counterFontSize;
 
-                int messageWidth = (int)ActGUISkin.GetStyle("Error").CalcSize(new GUIContent(Timer.ToString("0.00"))).x;
-                GUI.Box(new Rect(Screen.width / 2 - messageWidth / 2 + ShadowOffsetX, Screen.height - distToScreenBorder , messageWidth + ShadowOffsetY, 60), Timer.ToString("0.00"), ActGUISkin.GetStyle("ErrorBack"));
+                int messageWidth = (int)ActGUISkin.GetStyle("Counter").CalcSize(new GUIContent(Timer.ToString("0.00"))).x;
+                GUI.Box(new Rect(Screen.width / 2 - messageWidth / 2 + ShadowOffsetX, Screen.height - distToScreenBorder + ShadowOffsetY, messageWidth, 60), Timer.ToString("0.00"), ActGUISkin.GetStyle("ErrorBack"));
                 GUI.Box(new Rect(Screen.width / 2 - messageWidth / 2, Screen.height - distToScreenBorder, messageWidth, 60), Timer.ToString("0.00"), ActGUISkin.GetStyle("Counter"));
 
                 ActGUISkin.GetStyle("Counter").fontSize = normalFontSize;

@@ -268,7 +268,7 @@ public class Menu : MonoBehaviour
 
                 }
 
-                for (int i = 0; i <= ScoreDisplay; i++)
+                for (int i = 0; i < ScoreDisplay; i++)
                 {
                     try
                     {
