@@ -62,7 +62,7 @@ public class EnemyBird : MonoBehaviour {
 		LerpSpeed = MoveSpeed;
 		
 		StartPos = transform.position;
-		movement = new Vector3(transform.position.x + Random.Range(-3f, 3f), transform.position.y + Random.Range(0f, 4f), transform.position.z + Random.Range(-3f, 3f));;
+		movement = new Vector3(transform.position.x + Random.Range(-3f, 3f), transform.position.y + Random.Range(0f, 4f), transform.position.z + Random.Range(-3f, 3f));
 		
 		LeftWing = transform.FindChild("LeftWing").gameObject;
 		RightWing = transform.FindChild("RightWing").gameObject;
