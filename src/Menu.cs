@@ -315,11 +315,11 @@ public class Menu : MonoBehaviour
 
         // The title is drawn even when the board is skipped, possibly as an empty string while the
         // camera turns.
-        int messageWidth2 = (int)manager.ActGUISkin.GetStyle("Error").CalcSize(new GUIContent(LevelName)).x;
+        int titleWidth = (int)manager.ActGUISkin.GetStyle("Error").CalcSize(new GUIContent(LevelName)).x;
 
 
-        GUI.Box(new Rect(Screen.width / 2 - messageWidth2 / 2 + manager.ShadowOffsetX, Screen.height * 0.25f - minusLevelTitle + manager.ShadowOffsetY, messageWidth2, 60), LevelName, manager.ActGUISkin.GetStyle("ErrorBack"));
-        GUI.Box(new Rect(Screen.width / 2 - messageWidth2 / 2, Screen.height * 0.25f - minusLevelTitle, messageWidth2, 60), LevelName, manager.ActGUISkin.GetStyle("Error"));
+        GUI.Box(new Rect(Screen.width / 2 - titleWidth / 2 + manager.ShadowOffsetX, Screen.height * 0.25f - minusLevelTitle + manager.ShadowOffsetY, titleWidth, 60), LevelName, manager.ActGUISkin.GetStyle("ErrorBack"));
+        GUI.Box(new Rect(Screen.width / 2 - titleWidth / 2, Screen.height * 0.25f - minusLevelTitle, titleWidth, 60), LevelName, manager.ActGUISkin.GetStyle("Error"));
 
 
     }
