@@ -435,7 +435,7 @@ public class Menu : MonoBehaviour
 	    pillar.transform.position = Vector3.Lerp(pillar.transform.position,
 	                                             new Vector3(pillar.transform.position.x, (startYPos + addActPosY),
 	                                                         pillar.transform.position.z), lerpSpeed);
-        pillar.FindChild("Main").GetComponent<TextMesh>().color = Color.Lerp(pillar.FindChild("Main").GetComponent<TextMesh>().color, activeColor, 0.2f);
+        pillar.FindChild("Main").GetComponent<TextMesh>().color = Color.Lerp(pillar.FindChild("Main").GetComponent<TextMesh>().color, activeColor, lerpSpeed);
 	}
     
     /// <summary>
@@ -445,6 +445,6 @@ public class Menu : MonoBehaviour
     {
         pillar.transform.position = Vector3.Lerp(pillar.transform.position,
                                                  new Vector3(pillar.transform.position.x, startYPos, pillar.transform.position.z), lerpSpeed);
-        pillar.FindChild("Main").GetComponent<TextMesh>().color = Color.Lerp(pillar.FindChild("Main").GetComponent<TextMesh>().color, passiveColor, 0.2f);
+        pillar.FindChild("Main").GetComponent<TextMesh>().color = Color.Lerp(pillar.FindChild("Main").GetComponent<TextMesh>().color, passiveColor, lerpSpeed);
     }
 }
